@@ -155,7 +155,7 @@ namespace Renvivan.BDD.TaskAction.common
                     return path;
                 }
 
-                if (SupportProduct.Agent == product && msiFile.Name.StartsWith("Renvivan-Horizon-Agent"))
+                if (SupportProduct.HorizonAgent == product && msiFile.Name.StartsWith("Renvivan-Horizon-Agent"))
                 {
                     return path;
                 }

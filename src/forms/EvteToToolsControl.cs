@@ -8,6 +8,7 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using Message = Renvivan.BDD.TaskAction.Properties.Message;
 
 namespace Renvivan.BDD.TaskAction.forms
 {

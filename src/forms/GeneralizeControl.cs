@@ -8,6 +8,7 @@ using System.Management.Automation;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
+using Message = Renvivan.BDD.TaskAction.Properties.Message;
 using System.Xml;
 
 namespace Renvivan.BDD.TaskAction.forms

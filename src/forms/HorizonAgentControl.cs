@@ -9,6 +9,7 @@ using System.Management.Automation;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Message = Renvivan.BDD.TaskAction.Properties.Message;
 
 namespace Renvivan.BDD.TaskAction.forms
 {

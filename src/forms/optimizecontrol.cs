@@ -7,6 +7,7 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using Message = Renvivan.BDD.TaskAction.Properties.Message;
 using System.Xml;
 
 namespace Renvivan.BDD.TaskAction.forms
