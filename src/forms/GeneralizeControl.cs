@@ -183,6 +183,9 @@ namespace Renvivan.BDD.TaskAction.forms
             if (!CommonUtil.ValidateOsUserName(this.adminUserName.Text.Trim()))
             {
                 CommonUtil.ShowMessageBox(Message.InvalidAdminUsername, this.txtParentActionName.Text);
+                errorControl = null;
+                showError = false;
+                return false;
             }
 
 
