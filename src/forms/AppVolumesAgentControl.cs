@@ -108,11 +108,6 @@ namespace Renvivan.BDD.TaskAction.forms {
             CommonUtil.PrintVersionInfo(verLabel, _productName, _currentVersion);
             _installer = installerPath;
 
-            // Bindings are added before the stored values are copied in, so the change events fill
-            // the controls.
-            addressTextBox.DataBindings.Add("Text", _config, "Address", true, DataSourceUpdateMode.OnPropertyChanged);
-            portTextBox.DataBindings.Add("Text", _config, "Port", true, DataSourceUpdateMode.OnPropertyChanged);
-            disableSSLCertiValidationCheckBox.DataBindings.Add("Checked", _config, "DisableCertificateValidation", true, DataSourceUpdateMode.OnPropertyChanged);
             // Port defaults to 443 and is then overwritten by any saved value; an empty saved
             // value keeps the default.
             _config.Port = "443";
@@ -126,6 +121,11 @@ namespace Renvivan.BDD.TaskAction.forms {
                 // Any value other than "0" means validation stays on.
                 _config.DisableCertificateValidation = "0".Equals(PropertyManager["EnforceSSLCertificateValidation"].StringValue);
             }
+            // Bindings are added after the stored values are copied in: the settings holder raises
+            // no change events, so the controls take its values when they are bound.
+            addressTextBox.DataBindings.Add("Text", _config, "Address", true, DataSourceUpdateMode.OnPropertyChanged);
+            portTextBox.DataBindings.Add("Text", _config, "Port", true, DataSourceUpdateMode.OnPropertyChanged);
+            disableSSLCertiValidationCheckBox.DataBindings.Add("Checked", _config, "DisableCertificateValidation", true, DataSourceUpdateMode.OnPropertyChanged);
         }
         /// <summary>
         /// Any edit marks the step dirty so the workbench offers to save it.
