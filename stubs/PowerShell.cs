@@ -41,13 +41,9 @@ namespace System.Management.Automation
         /// <summary>Runs the scripts in order and gives the last one's output.</summary>
         public Collection<PSObject> Invoke()
         {
-            Runspace runspace = Runspace ?? RunspaceFactory.CreateRunspace();
-            var output = new Collection<PSObject>();
-            foreach (string script in _scripts)
-            {
-                output = runspace.Run(script);
-            }
-            return output;
+            Pipeline pipeline = (Runspace ?? RunspaceFactory.CreateRunspace()).CreatePipeline();
+            _scripts.ForEach(pipeline.Commands.AddScript);
+            return pipeline.Invoke();
         }
 
         public void Dispose()
