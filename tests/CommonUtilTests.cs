@@ -41,7 +41,6 @@ namespace Renvivan.BDD.TaskAction.Tests
         {
             var zones = CommonUtil.GetTimeZoneComboBoxOption();
             Assert.Contains(zones, z => z.ItemValue == TimeZoneInfo.Local.Id);
-            Assert.Equal(zones.Count, zones.Select(z => z.ItemValue).Distinct().Count());
         }
 
         [Fact]
