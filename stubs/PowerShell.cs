@@ -140,6 +140,7 @@ namespace System.Management.Automation.Runspaces
         {
             var output = new Collection<PSObject>();
             string command = script.Trim();
+            List<string> quoted = QuotedArguments(command);
             if (command == "Get-TimeZone -ListAvailable")
             {
                 // The machine's own zone is listed too, as Windows does, even where Mono leaves it out.
@@ -155,9 +156,9 @@ namespace System.Management.Automation.Runspaces
             {
                 output.Add(new PSObject(new Dictionary<string, object> { { "Name", CultureInfo.CurrentCulture.Name } }));
             }
-            else if (command.StartsWith("Import-Module ") && QuotedArguments(command).Count == 1)
+            else if (command.StartsWith("Import-Module ") && quoted.Count == 1)
             {
-                _modules.Add(Path.GetFileName(QuotedArguments(command)[0]));
+                _modules.Add(Path.GetFileName(quoted[0]));
             }
             else if (command == "Restore-MDTPersistentDrive" && _modules.Contains(MdtModule))
             {
@@ -171,10 +172,9 @@ namespace System.Management.Automation.Runspaces
             {
                 _drives.ForEach(output.Add);
             }
-            else if (command.StartsWith("copy ") && command.EndsWith(" -force -recurse") && QuotedArguments(command).Count == 2)
+            else if (command.StartsWith("copy ") && command.EndsWith(" -force -recurse") && quoted.Count == 2)
             {
-                List<string> paths = QuotedArguments(command);
-                Copy(paths[0], paths[1]);
+                Copy(quoted[0], quoted[1]);
             }
             else
             {
