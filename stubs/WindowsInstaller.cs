@@ -17,6 +17,7 @@ namespace Microsoft.Deployment.WindowsInstaller
             @"^\s*SELECT\s+`(\w+)`\s+FROM\s+`(\w+)`\s+WHERE\s+`(\w+)`\s*=\s*'((?:[^']|'')*)'\s*$", RegexOptions.IgnoreCase);
 
         protected readonly string FilePath;
+        private readonly Dictionary<string, List<Dictionary<string, string>>> _tables = new Dictionary<string, List<Dictionary<string, string>>>();
 
         /// <summary>Opens an installer package; a file that is not one throws.</summary>
         public Database(string filePath)
@@ -42,9 +43,13 @@ namespace Microsoft.Deployment.WindowsInstaller
             return row?[match.Groups[1].Value];
         }
 
-        /// <summary>The rows of a table, each by column name; empty columns read "".</summary>
+        /// <summary>The rows of a table, each by column name; empty columns read "". Each table is read once.</summary>
         protected List<Dictionary<string, string>> Export(string table)
         {
+            if (_tables.TryGetValue(table, out List<Dictionary<string, string>> rows))
+            {
+                return rows;
+            }
             var info = new ProcessStartInfo("msiinfo", "export \"" + FilePath.Replace("\"", "\\\"") + "\" " + table)
             {
                 UseShellExecute = false,
@@ -66,7 +71,7 @@ namespace Microsoft.Deployment.WindowsInstaller
             }
             string[] lines = output.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
             string[] columns = lines[0].Split('\t');
-            return lines.Skip(3).Where(l => l.Length > 0)
+            return _tables[table] = lines.Skip(3).Where(l => l.Length > 0)
                 .Select(l => l.Split('\t'))
                 .Select(cells => columns.Select((c, i) => new { c, v = i < cells.Length ? cells[i] : "" })
                     .ToDictionary(x => x.c, x => x.v))
