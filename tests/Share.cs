@@ -201,7 +201,7 @@ namespace Renvivan.BDD.TaskAction.Tests
         /// <summary>
         /// Waits for this many warning boxes, closes them and gives their texts by title. Each box
         /// is modal on its own thread, and Mono closes only the top one: close all until none stays.
-        /// Messages are pumped meanwhile, as a host's UI thread does.
+        /// No messages are pumped here: libgdiplus can crash when two threads paint at once.
         /// </summary>
         public static Dictionary<string, string> TakeMessageBoxes(int count)
         {
@@ -229,7 +229,6 @@ namespace Renvivan.BDD.TaskAction.Tests
                         }
                     }));
                 }
-                Application.DoEvents();
                 Thread.Sleep(100);
             }
             throw new TimeoutException("Expected " + count + " message boxes, saw: " + string.Join(" | ", boxes.Values.Select(b => b.Key + ": " + b.Value)));
