@@ -89,6 +89,14 @@ namespace Renvivan.BDD.TaskAction.Tests
             Host.Close(page);
             Assert.Equal("", variables["ApplyOptimization"].StringValue);
             Assert.StartsWith("-o -t My%20Templates%5Cmytemplate.xml -VisualEffect", variables["OptimizeCfg"].StringValue);
+
+            variables["ApplyOptimization"].StringValue = "selection.json";
+            page = Host.Open(doc, "Optimize");
+            Assert.Equal(Path.Combine(Share.Osot, "selection.json"), Host.Find<Label>(page, "importSelectionPathLabel").Text.Replace('\\', '/'));
+            Assert.True(page.Apply());
+            Host.Close(page);
+            Assert.Equal("selection.json", variables["ApplyOptimization"].StringValue);
+            Assert.StartsWith("-o no-item -ApplyOptimization .%5Cselection.json -t My%20Templates%5Cmytemplate.xml", variables["OptimizeCfg"].StringValue);
         }
 
         [Fact]

@@ -804,8 +804,11 @@ namespace Renvivan.BDD.TaskAction.forms
                 return;
             }
 
-            // Initialize templete combobox
+            // Initialize templete combobox. Binding selects the first template, whose handler
+            // clears ApplyOptimization when another one is saved, so it is kept for ReloadData.
+            string appliedOptimization = PropertyManager["ApplyOptimization"].StringValue;
             InitTemplateComboBox();
+            PropertyManager["ApplyOptimization"].StringValue = appliedOptimization;
 
             // Initialize visual effect
             InitVisualEffectComboBox();
