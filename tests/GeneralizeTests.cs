@@ -23,7 +23,8 @@ namespace Renvivan.BDD.TaskAction.Tests
             Assert.True(Host.Find<CheckBox>(page, "copyProfileCheckBox").Checked);
 
             locales.SelectedValue = "de-DE,00000407";
-            Host.Find<MaskedTextBox>(page, "adminPassword").Text = "Secret123";
+            Host.Find<TextBox>(page, "adminUserName").Text = "o'neil";
+            Host.Find<MaskedTextBox>(page, "adminPassword").Text = @"It's\Secret1";
             Host.Find<CheckBox>(page, "autologonCheckbox").Checked = false;
             var show = Host.Find<Button>(page, "showPwdButton");
             show.PerformClick();
@@ -36,18 +37,19 @@ namespace Renvivan.BDD.TaskAction.Tests
             var variables = Host.Variables(doc, "Generalize");
             Assert.Equal(TimeZoneInfo.Local.Id, variables["TimeZone"].StringValue);
             Assert.Equal("de-DE,00000407", variables["InputLocale"].StringValue);
-            Assert.Equal("administrator", variables["AdminUsername"].StringValue);
-            Assert.Equal("Secret123", variables["AdminPassword"].StringValue);
+            Assert.Equal("o'neil", variables["AdminUsername"].StringValue);
+            Assert.Equal(@"It's\Secret1", variables["AdminPassword"].StringValue);
             Assert.Equal("false", variables["Autologon"].StringValue);
             Assert.Equal("true", variables["CopyProfile"].StringValue);
             Assert.Equal("RenvivanOSOT.exe", variables["OsotToolFileName"].StringValue);
             Assert.Equal("-mdtg " + Uri.EscapeUriString("{'TimeZone':'" + TimeZoneInfo.Local.Id + "','InputLocale':'de-DE,00000407','SystemLocale':'"
-                + variables["SystemLocale"].StringValue + "','AdminUsername':'administrator','AdminPassword':'Secret123','Autologon':false,'CopyProfile':true}"),
+                + variables["SystemLocale"].StringValue + "','AdminUsername':'o\\u0027neil','AdminPassword':'It\\u0027s\\\\Secret1','Autologon':false,'CopyProfile':true}"),
                 variables["GeneralizeCfg"].StringValue);
 
             page = Host.Open(doc, "Generalize");
             Assert.Equal("de-DE,00000407", Host.Find<ComboBox>(page, "inputLocaleComboBox").SelectedValue);
             Assert.False(Host.Find<CheckBox>(page, "autologonCheckbox").Checked);
+            Assert.Equal(@"It's\Secret1", Host.Find<MaskedTextBox>(page, "adminPassword").Text);
             Host.Close(page);
         }
 

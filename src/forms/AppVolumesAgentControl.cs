@@ -69,9 +69,8 @@ namespace Renvivan.BDD.TaskAction.forms {
             }
             // Null when Load found no valid installer; the step cannot be saved without one.
             if (_installer == null) {
-                CommonUtil.ShowMessageBox(String.Concat(Message.NotFound_PromptText_1 + " App Volumes Agent " + Message.Installer + ". \r\n"
-                    + Message.NotFound_PromptText_2 + " " + DeploymentShareFolder.AppVolumesAgent,
-                    " ", DeploymentShareFolder.AppVolumesAgent), txtParentActionName.Text);
+                CommonUtil.ShowMessageBox(Message.NotFound_PromptText_1 + " App Volumes Agent " + Message.Installer + ". \r\n"
+                    + Message.NotFound_PromptText_2 + " " + DeploymentShareFolder.AppVolumesAgent, txtParentActionName.Text);
                 showError = false;
                 return false;
             }

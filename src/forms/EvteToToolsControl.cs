@@ -22,7 +22,7 @@ namespace Renvivan.BDD.TaskAction.forms
 
         private string _exeInstaller;
 
-        private IContainer components = null;
+        private IContainer components = new Container();
 
         private GroupBox deviceDriverGroupBox;
 
@@ -228,7 +228,7 @@ namespace Renvivan.BDD.TaskAction.forms
                     chk.Height = chk.Text.Length >= 60 ? 34 : 20;
                     chk.Name = feature.Code;
 
-                    ToolTip tooltip = new ToolTip();
+                    ToolTip tooltip = new ToolTip(components);
                     string description = localization.GetFeatureDescription(feature.Parent, feature.Code);
                     tooltip.SetToolTip(chk, description ?? feature.Description ?? "");
 

@@ -93,6 +93,8 @@ namespace Renvivan.BDD.TaskAction.forms
             CommonUtil.LoadLastComboboxSelection(base.PropertyManager, "SystemLocale", this.systemLocaleComboBox);
             string adminName = base.PropertyManager["AdminUsername"].StringValue;
             this.adminUserName.Text = string.IsNullOrEmpty(adminName) ? "administrator" : adminName;
+            // Shown masked; ApplyChanges writes the box back, so an empty box would erase it.
+            this.adminPassword.Text = base.PropertyManager["AdminPassword"].StringValue;
             this.autologonCheckbox.Checked = base.PropertyManager["Autologon"].BooleanValue;
             this.copyProfileCheckBox.Checked = base.PropertyManager["CopyProfile"].BooleanValue;
 
@@ -201,8 +203,9 @@ namespace Renvivan.BDD.TaskAction.forms
                 base.PropertyManager["TimeZone"].StringValue,
                 base.PropertyManager["InputLocale"].StringValue,
                 base.PropertyManager["SystemLocale"].StringValue,
-                base.PropertyManager["AdminUsername"].StringValue,
-                base.PropertyManager["AdminPassword"].StringValue,
+                // Escaped for the single-quoted JSON strings: O'Neil becomes O\u0027Neil, a\b a\\b.
+                base.PropertyManager["AdminUsername"].StringValue.Replace("\\", "\\\\").Replace("'", "\\u0027"),
+                base.PropertyManager["AdminPassword"].StringValue.Replace("\\", "\\\\").Replace("'", "\\u0027"),
                 base.PropertyManager["Autologon"].BooleanValue.ToString().ToLower(),
                 base.PropertyManager["CopyProfile"].BooleanValue.ToString().ToLower()
             });

@@ -33,7 +33,7 @@ namespace Renvivan.BDD.TaskAction.forms
         private bool _uiLoaded;
         private string _exeInstaller;
 
-        private System.ComponentModel.IContainer components;
+        private System.ComponentModel.IContainer components = new System.ComponentModel.Container();
         private ComboBox ipVerComboBox;
         private Label ipVerLabel;
         private Label rdpLabel;
@@ -281,7 +281,7 @@ namespace Renvivan.BDD.TaskAction.forms
                     checkBox.Name = item.Code;
                     // sets the size of the control.
                     checkBox.AutoSize = false;
-                    ToolTip tp = new ToolTip();
+                    ToolTip tp = new ToolTip(components);
                     string locTip = localization.GetFeatureDescription(item.Parent, item.Code);
                     tp.SetToolTip(checkBox, locTip ?? item.Description ?? "");
                     // Core is shown but cannot be unticked.

@@ -235,9 +235,9 @@ namespace Renvivan.BDD.TaskAction.forms
             string templatePath;
             if (!string.IsNullOrEmpty(PropertyManager["ApplyOptimization"].StringValue))
             {
-                // Only the file name is stored, so the ".\" prefix makes the optimizer resolve it
-                // relative to its own working folder. Escaping turns spaces into %20 so the value
-                // remains one command-line token.
+                // The path is stored relative to the OSOT folder, so the ".\" prefix makes the
+                // optimizer resolve it relative to its own working folder. Escaping turns spaces
+                // into %20 so the value remains one command-line token.
                 string apply = System.Uri.EscapeUriString(string.Format(@".\{0}", PropertyManager["ApplyOptimization"].StringValue));
                 optimizeCfg.Append(" ").Append("no-item")
                     .Append(" -ApplyOptimization " + apply);
@@ -1004,14 +1004,16 @@ namespace Renvivan.BDD.TaskAction.forms
 
         private void colorBtn_Click(object sender, EventArgs e)
         {
-            ColorDialog color = new ColorDialog();
-            color.AllowFullOpen = false;
-            color.ShowHelp = true;
-            color.AllowFullOpen = true;
-
-            if (color.ShowDialog() == DialogResult.OK)
+            using (ColorDialog color = new ColorDialog())
             {
-                ((Button)sender).BackColor = color.Color;
+                color.AllowFullOpen = false;
+                color.ShowHelp = true;
+                color.AllowFullOpen = true;
+
+                if (color.ShowDialog() == DialogResult.OK)
+                {
+                    ((Button)sender).BackColor = color.Color;
+                }
             }
 
             // Marked dirty even when the dialog is cancelled.
@@ -1047,15 +1049,16 @@ namespace Renvivan.BDD.TaskAction.forms
             {
                 if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    // Only files directly in the OSOT folder work, because just the file name is
-                    // stored and later resolved there. The comparison is case-sensitive.
+                    // Only files in the OSOT folder or below it work, because the path is stored
+                    // relative to that folder and later resolved there. The comparison is
+                    // case-sensitive.
                     if (!openFileDialog.FileName.StartsWith(_osotDsFolder))
                     {
                         CommonUtil.ShowMessageBox(Message.OptimizeImportSelection_Alert + " " + _osotDsFolder, txtParentActionType.Text);
                         return;
                     }
 
-                    PropertyManager["ApplyOptimization"].StringValue = Path.GetFileName(openFileDialog.FileName);
+                    PropertyManager["ApplyOptimization"].StringValue = openFileDialog.FileName.Substring(_osotDsFolder.Length);
                     importSelectionPathLabel.Text = Path.Combine(_osotDsFolder, PropertyManager["ApplyOptimization"].StringValue);
                 }
                 else
