@@ -183,12 +183,16 @@ namespace System.Management.Automation.Runspaces
             return output;
         }
 
-        /// <summary>As Copy-Item -Recurse: into a new folder, or inside an existing one.</summary>
+        /// <summary>
+        /// As Copy-Item -Recurse: into a new folder, or inside an existing one. A missing source is
+        /// a non-terminating error, as in PowerShell: it is written out, and the script goes on.
+        /// </summary>
         private static void Copy(string source, string destination)
         {
             if (!Directory.Exists(source))
             {
-                throw new DirectoryNotFoundException("Cannot find path '" + source + "' because it does not exist.");
+                Console.Error.WriteLine("Cannot find path '" + source + "' because it does not exist.");
+                return;
             }
             if (Directory.Exists(destination))
             {

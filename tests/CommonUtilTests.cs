@@ -85,8 +85,18 @@ namespace Renvivan.BDD.TaskAction.Tests
         [Fact]
         public void ExeInstallerMustBeOneAndFromAnAcceptedCompany()
         {
-            Assert.Equal(Path.Combine(Share.Osot, "RenvivanOSOT.exe"),
-                CommonUtil.ValidateExeInstaller(SupportProduct.OSOT, "RenvivanOSOptimizationTool", "1.0"));
+            // An exe without version information is passed over.
+            string plain = Path.Combine(Share.OtherTools, "plain.exe");
+            File.WriteAllBytes(plain, new byte[] { (byte)'M', (byte)'Z' });
+            try
+            {
+                Assert.Equal(Path.Combine(Share.Osot, "RenvivanOSOT.exe"),
+                    CommonUtil.ValidateExeInstaller(SupportProduct.OSOT, "RenvivanOSOptimizationTool", "1.0"));
+            }
+            finally
+            {
+                File.Delete(plain);
+            }
 
             string copy = Path.Combine(Share.Root, "Renvivan", "copy.exe");
             File.Copy(Path.Combine(Share.Osot, "RenvivanOSOT.exe"), copy);

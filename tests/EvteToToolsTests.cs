@@ -55,6 +55,42 @@ namespace Renvivan.BDD.TaskAction.Tests
         }
 
         [Fact]
+        public void ReportsAnInstallerThatUnpacksNothing()
+        {
+            string msi = Path.Combine(Share.OtherTools, "msi");
+            if (Directory.Exists(msi))
+            {
+                Directory.Delete(msi, true);
+            }
+            string temp = Environment.GetEnvironmentVariable("temp");
+            Environment.SetEnvironmentVariable("temp", Directory.CreateDirectory(Path.Combine(temp, Guid.NewGuid().ToString())).FullName);
+            string setup = Path.Combine(Share.OtherTools, "EvteTo-Tools-setup.exe");
+            try
+            {
+                Share.Without(setup, () =>
+                {
+                    Share.Exe(setup, "EvteTo Tools", "EvteTo, Inc.", "12.5.0");
+                    try
+                    {
+                        var page = Host.Open(Host.Sequence(), "EvteTo Tools");
+                        Assert.StartsWith("Failed to extract EvteTo Tools installer.", Host.TakeMessageBox("Warning"));
+                        Assert.False(page.Apply());
+                        Host.TakeMessageBox("EvteTo Tools");
+                        Host.Close(page);
+                    }
+                    finally
+                    {
+                        File.Delete(setup);
+                    }
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("temp", temp);
+            }
+        }
+
+        [Fact]
         public void AddsTheParentOfATickedChild()
         {
             XmlDocument doc = Host.Sequence();

@@ -266,14 +266,23 @@ namespace Renvivan.BDD.TaskAction.common
                 var manufacturer = string.Empty;
                 foreach (var path in msiFiles)
                 {
-                    using (var db = new Database(path))
+                    try
                     {
-                        // All three property values are read before the name test, so the returned
-                        // MSI carries the values of the matching package. A missing property gives
-                        // null.
-                        productName = db.ExecuteScalar("SELECT `Value` FROM `Property` WHERE `Property` = '{0}'", "ProductName") as string;
-                        productVersion = db.ExecuteScalar("SELECT `Value` FROM `Property` WHERE `Property` = '{0}'", "ProductVersion") as string;
-                        manufacturer = db.ExecuteScalar("SELECT `Value` FROM `Property` WHERE `Property` = '{0}'", "Manufacturer") as string;
+                        using (var db = new Database(path))
+                        {
+                            // All three property values are read before the name test, so the
+                            // returned MSI carries the values of the matching package. A missing
+                            // property gives null.
+                            productName = db.ExecuteScalar("SELECT `Value` FROM `Property` WHERE `Property` = '{0}'", "ProductName") as string;
+                            productVersion = db.ExecuteScalar("SELECT `Value` FROM `Property` WHERE `Property` = '{0}'", "ProductVersion") as string;
+                            manufacturer = db.ExecuteScalar("SELECT `Value` FROM `Property` WHERE `Property` = '{0}'", "Manufacturer") as string;
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        // A package that cannot be read is skipped, so the ones after it are
+                        // still checked.
+                        continue;
                     }
                     
                     if (!string.IsNullOrEmpty(productName))
@@ -313,11 +322,12 @@ namespace Renvivan.BDD.TaskAction.common
                 var exeFilesOt = Directory.GetFiles(deploymentOtPath, "*.exe", SearchOption.AllDirectories);
                 var exeFiles = exeFilesAgent.Concat(exeFilesOt).ToArray();
                 // A duplicate check is done first. Two or more exes with exactly this ProductName
-                // stop the search before any company check runs.
+                // stop the search before any company check runs. An exe without version
+                // information has no ProductName and matches nothing.
                 if (exeFiles.Count(fPath =>
                 {
                     var f = FileVersionInfo.GetVersionInfo(fPath);
-                    return f.ProductName.Equals(expectedProductName);
+                    return expectedProductName.Equals(f.ProductName);
                 }) > 1)
                 {
                     
@@ -331,16 +341,16 @@ namespace Renvivan.BDD.TaskAction.common
                     var versionInfo = FileVersionInfo.GetVersionInfo(path);
                     // Here the name must match exactly, unlike the msi search, which also accepts
                     // substrings.
-                    if (!versionInfo.ProductName.Equals(expectedProductName))
+                    if (!expectedProductName.Equals(versionInfo.ProductName))
                         continue;
                     
                     var companyNameFromFile = versionInfo.CompanyName;
                     // Only these four company names, or any name containing Renvivan, are
                     // accepted. The companyName parameter is not consulted.
-                    if (companyNameFromFile.Equals(EvteToInc)) return path; 
-                    if (companyNameFromFile.Equals(EvteToLLC)) return path; 
-                    if (companyNameFromFile.Contains(Renvivan)) return path; 
-                    if (companyNameFromFile.Equals(BroadcomInc)) return path; 
+                    if (EvteToInc.Equals(companyNameFromFile)) return path; 
+                    if (EvteToLLC.Equals(companyNameFromFile)) return path; 
+                    if (companyNameFromFile?.Contains(Renvivan) == true) return path; 
+                    if (BroadcomInc.Equals(companyNameFromFile)) return path; 
                 }
 
                 ShowMessageBox("Expected product " + expectedProductName + " was not found");
@@ -471,12 +481,14 @@ namespace Renvivan.BDD.TaskAction.common
             // cmd /C strips the outer pair of quotes, so the extra quotes keep the quoted
             // installer path intact. For example, C:\a b\x.exe becomes /C ""C:\a b\x.exe" /x".
             string parameters = string.Format("/C \"\"{0}\" /x\"", exePath);
-            Process p = new Process();
-            p.StartInfo.Arguments = parameters;
-            p.StartInfo.FileName = "CMD.exe";
-            p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            p.Start();
-            p.WaitForExit();
+            using (Process p = new Process())
+            {
+                p.StartInfo.Arguments = parameters;
+                p.StartInfo.FileName = "CMD.exe";
+                p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                p.Start();
+                p.WaitForExit();
+            }
 
 
             string productVersion = FileVersionInfo.GetVersionInfo(exePath).ProductVersion;
@@ -538,38 +550,47 @@ namespace Renvivan.BDD.TaskAction.common
         {
             try
             {
-                var process = Process.Start(new ProcessStartInfo()
+                using (var process = Process.Start(new ProcessStartInfo()
                 {
                     FileName = exePath,
                     Arguments = "/s /x",
                     UseShellExecute = false,
                     CreateNoWindow = true,
                     WindowStyle = ProcessWindowStyle.Hidden
-                });
-                process?.WaitForExit();
+                }))
+                {
+                    process?.WaitForExit();
+                }
 
                 string sourcePathToCopy = null;
                 DirectoryInfo d = new DirectoryInfo(Environment.GetEnvironmentVariable("temp") ??
                                                     throw new InvalidOperationException());
                 // This picks the newest temp folder whose name ends in "}~setup", assumed to be
-                // the one this run's "/s /x" just created. If there are none, the source path
-                // stays null.
+                // the one this run's "/s /x" just created. If there are none, there is nothing to
+                // copy and the extraction fails.
                 DirectoryInfo[] infos = d.GetDirectories().Where(p => p.Name.EndsWith("}~setup"))
                     .OrderByDescending(p => p.LastWriteTime).ToArray();
                 if (0 != infos.Length)
                 {
                     sourcePathToCopy = infos[0].FullName;
                 }
+                else
+                {
+                    throw new DirectoryNotFoundException("No {guid}~setup folder was found in " + d.FullName);
+                }
                 // better to use powershell here than C# methods because of permission issue
-                var runspace = RunspaceFactory.CreateRunspace();
-                runspace.Open();
+                using (var runspace = RunspaceFactory.CreateRunspace())
+                {
+                    runspace.Open();
 
-                var pipline = runspace.CreatePipeline();
-                // Single quotes are doubled because both paths go inside PowerShell single-quoted
-                // strings, where '' is the only escape. For example, O'Neil becomes O''Neil.
-                pipline.Commands.AddScript(
-                    $"copy '{sourcePathToCopy?.Replace("'", "''")}' '{Path.Combine(DeploymentShareFolder.EvteToTools, @"msi\").Replace("'", "''")}' -force -recurse");
-                pipline.Invoke();
+                    var pipline = runspace.CreatePipeline();
+                    // Single quotes are doubled because both paths go inside PowerShell
+                    // single-quoted strings, where '' is the only escape. For example, O'Neil
+                    // becomes O''Neil.
+                    pipline.Commands.AddScript(
+                        $"copy '{sourcePathToCopy?.Replace("'", "''")}' '{Path.Combine(DeploymentShareFolder.EvteToTools, @"msi\").Replace("'", "''")}' -force -recurse");
+                    pipline.Invoke();
+                }
             }
             catch (Exception e)
             {
