@@ -179,40 +179,40 @@ namespace Renvivan.BDD.TaskAction.common
         
         public static string GetProductVersion()
         {
-            var task_version = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).ProductVersion;
-            var versions = task_version.Split('.');
+            var productVersion = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).ProductVersion;
+            var versions = productVersion.Split('.');
             return versions[0] + "." + versions[1];
         }
         
        
         public static string GetValidMsiPath(SupportProduct product, string expectedProductName, out string productName, out string version)
         {
-            var options = GetMsi(product, expectedProductName);
+            var msi = GetMsi(product, expectedProductName);
             productName = null;
             version = null;
 
-            if (options == null) return null;
-            if (string.IsNullOrEmpty(options.productName)) return null;
-            if (string.IsNullOrEmpty(options.manufacturer)) return null;
-            if (string.IsNullOrEmpty(options.productVersion)) return null;
-            if (string.IsNullOrEmpty(options.path)) return null;
-            productName = options.productName;
-            version = options.productVersion;
+            if (msi == null) return null;
+            if (string.IsNullOrEmpty(msi.productName)) return null;
+            if (string.IsNullOrEmpty(msi.manufacturer)) return null;
+            if (string.IsNullOrEmpty(msi.productVersion)) return null;
+            if (string.IsNullOrEmpty(msi.path)) return null;
+            productName = msi.productName;
+            version = msi.productVersion;
             var isValid = false;
             switch (product)
             {
                 case SupportProduct.DEM:
-                    isValid = IsDemOk(options.manufacturer);
+                    isValid = IsDemOk(msi.manufacturer);
                     break;
                 case SupportProduct.AppVolumesAgent:
-                    isValid = IsAppVolumesOk(options.productVersion, options.manufacturer);
+                    isValid = IsAppVolumesOk(msi.productVersion, msi.manufacturer);
                     break;
 
             }
 
             if (isValid)
             {
-                return options.path;
+                return msi.path;
             }
 
             return null;
@@ -583,13 +583,13 @@ namespace Renvivan.BDD.TaskAction.common
                 {
                     runspace.Open();
 
-                    var pipline = runspace.CreatePipeline();
+                    var pipeline = runspace.CreatePipeline();
                     // Single quotes are doubled because both paths go inside PowerShell
                     // single-quoted strings, where '' is the only escape. For example, O'Neil
                     // becomes O''Neil.
-                    pipline.Commands.AddScript(
+                    pipeline.Commands.AddScript(
                         $"copy '{sourcePathToCopy?.Replace("'", "''")}' '{Path.Combine(DeploymentShareFolder.EvteToTools, @"msi\").Replace("'", "''")}' -force -recurse");
-                    pipline.Invoke();
+                    pipeline.Invoke();
                 }
             }
             catch (Exception e)

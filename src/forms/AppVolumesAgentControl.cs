@@ -44,11 +44,11 @@ namespace Renvivan.BDD.TaskAction.forms {
             // deployment share.
             CommonUtil.DeploymentPath = MdtBasicInfo.CurrentDeploymentShareLocation(pageData.PSDriveName);
             string uiLanguage = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
-            ChangeLayoutBylanguage(uiLanguage);
+            ChangeLayoutByLanguage(uiLanguage);
             Initialized = true;
         }
 
-        private void ChangeLayoutBylanguage(string language) {
+        private void ChangeLayoutByLanguage(string language) {
             // Spanish labels run longer, so the address box is moved 15 pixels right.
             if (LanguageSupport.es.ToString().Equals(language)) {
                 CommonUtil.MoveControl(addressTextBox, 15, 0);
@@ -95,7 +95,7 @@ namespace Renvivan.BDD.TaskAction.forms {
 
             return base.ApplyChanges(out errorControl, out showError);
         }
-        private void AppVolumesControl_Load(Object sender, EventArgs e) {
+        private void AppVolumesAgentControl_Load(Object sender, EventArgs e) {
             _uiLoaded = true;
             // Called once per load; a null result leaves the fields unbound and _installer null,
             // which blocks ApplyChanges.
@@ -253,7 +253,7 @@ namespace Renvivan.BDD.TaskAction.forms {
             errorProvider1.SetIconAlignment(this, (ErrorIconAlignment)resources.GetObject("$this.IconAlignment"));
             errorProvider1.SetIconPadding(this, (int)resources.GetObject("$this.IconPadding"));
             Name = "AppVolumesAgentControl";
-            Load += new EventHandler(AppVolumesControl_Load);
+            Load += new EventHandler(AppVolumesAgentControl_Load);
             Controls.SetChildIndex(txtParentActionType, 0);
             Controls.SetChildIndex(txtParentActionDescription, 0);
             Controls.SetChildIndex(txtParentActionName, 0);

@@ -37,11 +37,11 @@ namespace Renvivan.BDD.TaskAction.forms
             _pageData = pageData;
 
             var uiLanguage = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
-            ChangeLayoutBylanguage(uiLanguage);
+            ChangeLayoutByLanguage(uiLanguage);
             this.Initialized = true;
         }
 
-        private void ChangeLayoutBylanguage(string language)
+        private void ChangeLayoutByLanguage(string language)
         {
             if (LanguageSupport.de.ToString().Equals(language))
             {
@@ -233,8 +233,8 @@ namespace Renvivan.BDD.TaskAction.forms
                 root = root.ParentNode;
             }
 
-            XmlNode control = root.SelectSingleNode("//variable[@name='SecurityCfg']");
-            if (control != null && control.InnerText.ToLower().Contains("-antivirus disable"))
+            XmlNode securityCfg = root.SelectSingleNode("//variable[@name='SecurityCfg']");
+            if (securityCfg != null && securityCfg.InnerText.ToLower().Contains("-antivirus disable"))
             {
                 return true;
             }

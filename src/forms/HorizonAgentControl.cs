@@ -29,7 +29,7 @@ namespace Renvivan.BDD.TaskAction.forms
         /// This holds the bound combo box and checkbox values that ApplyChanges writes to the
         /// properties.
         /// </summary>
-        private readonly HorizonAgent _installFeature = new HorizonAgent();
+        private readonly HorizonAgent _installProperties = new HorizonAgent();
         private bool _uiLoaded;
         private string _exeInstaller;
 
@@ -68,13 +68,13 @@ namespace Renvivan.BDD.TaskAction.forms
             this.featureGroupBox.Width = 360;
 
             string currentCultureLocale = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
-            ChangeLayoutBylanguage(currentCultureLocale);
+            ChangeLayoutByLanguage(currentCultureLocale);
 
             // Hack: this control sets the dirty flag when initializing, so we need to clear it
             Initialized = true;
         }
 
-        private void ChangeLayoutBylanguage(string language)
+        private void ChangeLayoutByLanguage(string language)
         {
             // For Japanese and Spanish UI cultures the IP version combo box is shifted by (10, 0),
             // presumably to clear a longer label.
@@ -123,12 +123,12 @@ namespace Renvivan.BDD.TaskAction.forms
             // Only the file name is stored. The step resolves it against the deployment share
             // folder.
             PropertyManager["ExeInstaller"].StringValue = Path.GetFileName(_exeInstaller);
-            PropertyManager["IP"].StringValue = _installFeature.VDM_IP_PROTOCOL_USAGE;
-            PropertyManager["RDP"].StringValue = _installFeature.RDP_CHOICE;
+            PropertyManager["IP"].StringValue = _installProperties.VDM_IP_PROTOCOL_USAGE;
+            PropertyManager["RDP"].StringValue = _installProperties.RDP_CHOICE;
             // Booleans are stored as "1"/"0". Load reads them back by comparing with "1", so any
             // other or missing value means unchecked.
-            PropertyManager["UNCPathRedirection"].StringValue = _installFeature.ENABLE_UNC_REDIRECTION ? "1" : "0";
-            PropertyManager["URLContentRedirection"].StringValue = _installFeature.URL_FILTERING_ENABLED ? "1" : "0";
+            PropertyManager["UNCPathRedirection"].StringValue = _installProperties.ENABLE_UNC_REDIRECTION ? "1" : "0";
+            PropertyManager["URLContentRedirection"].StringValue = _installProperties.URL_FILTERING_ENABLED ? "1" : "0";
             
             PropertyManager["Feature"].StringValue = GetInstallFeature();
             return base.ApplyChanges(out errorControl, out showError);
@@ -205,7 +205,7 @@ namespace Renvivan.BDD.TaskAction.forms
             InitIpVersionComboBox();
             InitRdpComboBox();
             // Bindings must exist before the saved selections are restored, so that restoring also
-            // updates _installFeature.
+            // updates _installProperties.
             BindingControls();
 
             //query installer feature.
@@ -240,12 +240,12 @@ namespace Renvivan.BDD.TaskAction.forms
         /// </summary>
         private void BindingControls()
         {
-            // OnPropertyChanged pushes each change into _installFeature right away, so
+            // OnPropertyChanged pushes each change into _installProperties right away, so
             // ApplyChanges reads current values without an explicit commit.
-            ipVerComboBox.DataBindings.Add("SelectedValue", this._installFeature, "VDM_IP_PROTOCOL_USAGE", true, DataSourceUpdateMode.OnPropertyChanged);
-            rdpComboBox.DataBindings.Add("SelectedValue", this._installFeature, "RDP_CHOICE", true, DataSourceUpdateMode.OnPropertyChanged);
-            uncPathRedirCheckBox.DataBindings.Add("Checked", this._installFeature, "ENABLE_UNC_REDIRECTION", true, DataSourceUpdateMode.OnPropertyChanged);
-            urlContentRedirCheckBox.DataBindings.Add("Checked", this._installFeature, "URL_FILTERING_ENABLED", true, DataSourceUpdateMode.OnPropertyChanged);
+            ipVerComboBox.DataBindings.Add("SelectedValue", this._installProperties, "VDM_IP_PROTOCOL_USAGE", true, DataSourceUpdateMode.OnPropertyChanged);
+            rdpComboBox.DataBindings.Add("SelectedValue", this._installProperties, "RDP_CHOICE", true, DataSourceUpdateMode.OnPropertyChanged);
+            uncPathRedirCheckBox.DataBindings.Add("Checked", this._installProperties, "ENABLE_UNC_REDIRECTION", true, DataSourceUpdateMode.OnPropertyChanged);
+            urlContentRedirCheckBox.DataBindings.Add("Checked", this._installProperties, "URL_FILTERING_ENABLED", true, DataSourceUpdateMode.OnPropertyChanged);
         }
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace Renvivan.BDD.TaskAction.forms
             
         }
 
-        private string ShortenHorizonFeatureTitile(string str)
+        private string ShortenHorizonFeatureTitle(string str)
         {
             if (str.Equals("Renvivan Virtualization Pack for Skype for Business"))
             {
@@ -367,7 +367,7 @@ namespace Renvivan.BDD.TaskAction.forms
             }
 
             // RDP is not a checkbox. It is added only when the RDP combo value is "1".
-            if ("1".Equals(_installFeature.RDP_CHOICE))
+            if ("1".Equals(_installProperties.RDP_CHOICE))
             {
                 feature.Append(",RDP");
             }

@@ -54,7 +54,7 @@ namespace Renvivan.BDD.TaskAction.forms
             _pageData = pageData;
 
             string currentLan = System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
-            ChangeLayoutBylanguage(currentLan);
+            ChangeLayoutByLanguage(currentLan);
 
             Initialized = true;
         }
@@ -63,7 +63,7 @@ namespace Renvivan.BDD.TaskAction.forms
         /// Change layout by local language
         /// </summary>
         /// <param name="language">current local language</param>
-        private void ChangeLayoutBylanguage(string language)
+        private void ChangeLayoutByLanguage(string language)
         {
             // Non-English UI text is longer, so boxes are widened and the control may scroll.
             // Per-language offsets below are in pixels.
@@ -804,7 +804,7 @@ namespace Renvivan.BDD.TaskAction.forms
                 return;
             }
 
-            // Initialize templete combobox. Binding selects the first template, whose handler
+            // Initialize template combobox. Binding selects the first template, whose handler
             // clears ApplyOptimization when another one is saved, so it is kept for ReloadData.
             string appliedOptimization = PropertyManager["ApplyOptimization"].StringValue;
             InitTemplateComboBox();
