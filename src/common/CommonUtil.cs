@@ -66,7 +66,7 @@ namespace Renvivan.BDD.TaskAction.common
                 // order it by display number
                 return features.OrderBy(o => o.Order).ToList();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // The user sees the message, and the exception still propagates to the caller.
                 MessageBox.Show("Unable to read installer feature table");
@@ -170,7 +170,7 @@ namespace Renvivan.BDD.TaskAction.common
                 var arc = Environment.Is64BitOperatingSystem ? "x86_64" : "x86";
                 return $"RenvivanHorizonOSOptimizationTool-{arc}-{version.Major}.{version.Minor}_{version.Revision}.exe";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return string.Empty;
             }
@@ -305,7 +305,7 @@ namespace Renvivan.BDD.TaskAction.common
                 }
                 return null;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return null;
             }
