@@ -79,15 +79,15 @@ namespace Renvivan.BDD.TaskAction.common
             // Wrapping both the list and the tag in commas matches whole entries only. For
             // example, "Core,USB" becomes ",Core,USB,"; tag "USB" matches, while "US" does not.
             string temp = "," + feature + ",";
-            foreach (var control in gbControl)
+            foreach (CheckBox control in gbControl)
             {
-                if (!temp.Contains("," + ((Control)control).Tag?.ToString() + ","))
+                if (!temp.Contains("," + control.Tag?.ToString() + ","))
                 {
-                    ((CheckBox) control).Checked = false;
+                    control.Checked = false;
                     continue;
                 }
 
-                ((CheckBox) control).Checked = true;
+                control.Checked = true;
             }
         }
 
@@ -297,7 +297,7 @@ namespace Renvivan.BDD.TaskAction.common
                                 productName = productName,
                                 productVersion = productVersion,
                                 manufacturer = manufacturer,
-                                path = @path
+                                path = path
                             };
                         }
 
@@ -423,9 +423,9 @@ namespace Renvivan.BDD.TaskAction.common
             var featureString = new StringBuilder();
             foreach (var control in groupBox.Controls)
             {
-                if (control is CheckBox && (control as CheckBox).Checked)
+                if (control is CheckBox checkBox && checkBox.Checked)
                 {
-                    featureString.Append(",").Append((control as CheckBox).Tag);
+                    featureString.Append(",").Append(checkBox.Tag);
                 }
             }
 
@@ -617,9 +617,7 @@ namespace Renvivan.BDD.TaskAction.common
         
         public static bool ValidatePort(string portText)
         {
-            int number;
-            var success = int.TryParse(portText, out number);
-            if (!success)
+            if (!int.TryParse(portText, out int number))
                 return false;
             // int.TryParse already fails on null or empty input, so the range test decides the
             // rest: valid ports are 1-65535.
@@ -661,7 +659,7 @@ namespace Renvivan.BDD.TaskAction.common
             if (!string.IsNullOrEmpty(password.Trim()))
             {
                 var regex = new Regex("^(?=.*[a-z])(?=.*[A-Z])(?=.*\\d).{8,120}$");
-                return regex.IsMatch(password) ? true : false;
+                return regex.IsMatch(password);
             }
             return false;
         }
@@ -782,11 +780,8 @@ namespace Renvivan.BDD.TaskAction.common
         }
         public static void ResizeControl(Control control, uint width, uint height)
         {
-            // The size is set twice with the same numbers. A uint above int.MaxValue wraps to a
-            // negative value when cast.
-            var newWidth = control.Width = control.Width + (int)width;
-            var newHeight = control.Height = control.Height + (int)height;
-            control.Size = new Size(newWidth, newHeight);
+            // A uint above int.MaxValue wraps to a negative value when cast.
+            control.Size = new Size(control.Width + (int)width, control.Height + (int)height);
         }
     }
 

@@ -147,13 +147,10 @@ namespace Renvivan.BDD.TaskAction.forms
 
         private void InitRdpComboBox()
         {
-           string enableValue = Message.Enable;
-           string disableValue = Message.Disable;
-
             // Only the label is localized. The stored value is always "1" or "0".
             CommonUtil.BindDataToComboBox(rdpComboBox, new List<ComboBoxItem>() {
-                    new ComboBoxItem(enableValue, "1"),
-                    new ComboBoxItem(disableValue, "0")
+                    new ComboBoxItem(Message.Enable, "1"),
+                    new ComboBoxItem(Message.Disable, "0")
                 });
         }
 
@@ -174,7 +171,7 @@ namespace Renvivan.BDD.TaskAction.forms
             }
 
             //validate the extracted msi
-            if (!Directory.Exists((DeploymentShareFolder.HorizonAgent) + "msi"))
+            if (!Directory.Exists(DeploymentShareFolder.HorizonAgent + "msi"))
             {
                 WaitingForm waitingForm = new WaitingForm();
                 HorizonAgentControl.MsiExtracted = false;
@@ -358,11 +355,11 @@ namespace Renvivan.BDD.TaskAction.forms
 
             foreach (var control in featureGroupBox.Controls)
             {
-                if (control is CheckBox && (control as CheckBox).Checked)
+                if (control is CheckBox checkBox && checkBox.Checked)
                 {
                     // Disabled checkboxes such as Core are still included whenever they are
                     // checked.
-                    feature.Append(",").Append((control as CheckBox).Tag);
+                    feature.Append(",").Append(checkBox.Tag);
                 }
             }
 

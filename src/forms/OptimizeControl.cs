@@ -1037,15 +1037,13 @@ namespace Renvivan.BDD.TaskAction.forms
         }
         private void importSelectionButton_Click(object sender, EventArgs e)
         {
-            OpenFileDialog importSelectionFileDialog = new OpenFileDialog()
+            using (OpenFileDialog openFileDialog = new OpenFileDialog()
             {
                 InitialDirectory = _osotDsFolder,
                 Filter = "Json files (*.json)|*.json|Text files (*.txt)|*.txt",
                 FilterIndex = 1,
                 RestoreDirectory = true
-            };
-
-            using (OpenFileDialog openFileDialog = importSelectionFileDialog)
+            })
             {
                 if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
