@@ -312,7 +312,7 @@ namespace Renvivan.BDD.TaskAction.common
 
         }
 
-        public static string ValidateExeInstaller(SupportProduct productType, string expectedProductName,  string productVersion, string companyName="EvteTo, Inc.")
+        public static string ValidateExeInstaller(SupportProduct productType, string expectedProductName,  string productVersion, string companyName = EvteToInc)
         {
             try
             {
@@ -630,11 +630,11 @@ namespace Renvivan.BDD.TaskAction.common
         
         public static bool ValidateLGPO()
         {
-            return File.Exists(Path.Combine(DeploymentPath, @"Renvivan\OSOT\LGPO.exe"));
+            return File.Exists(DeploymentShareFolder.OSOT + "LGPO.exe");
         }
         public static bool ValidateSdelete()
         {
-            return File.Exists(Path.Combine(DeploymentPath, @"Renvivan\OSOT\", Environment.Is64BitOperatingSystem?"sdelete64.exe":"sdelete.exe"));
+            return File.Exists(Path.Combine(DeploymentShareFolder.OSOT, Environment.Is64BitOperatingSystem?"sdelete64.exe":"sdelete.exe"));
         }
         public static bool ValidateOsUserName(string username)
         {

@@ -50,7 +50,7 @@ namespace Renvivan.BDD.TaskAction.forms
             // Static value that later reads in InitTemplateComboBox and LoadAppliedOptimizationCfg
             // rely on.
             CommonUtil.DeploymentPath = MdtBasicInfo.CurrentDeploymentShareLocation(pageData.PSDriveName);
-            _osotDsFolder = Path.Combine(CommonUtil.DeploymentPath, @"Renvivan\OSOT\");
+            _osotDsFolder = DeploymentShareFolder.OSOT;
             _pageData = pageData;
 
             string currentLan = System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
@@ -703,7 +703,7 @@ namespace Renvivan.BDD.TaskAction.forms
                     // Removes only a trailing switch, matched without regard to case, and trims
                     // what is left; for example "-Foo -DisableAntivirus" becomes "-Foo". A
                     // "-DisableAntivirus" elsewhere in the value is neither detected nor removed.
-                    int index = generalPropertyNode.InnerText.ToLower().LastIndexOf("-DisableAntivirus".ToLower());
+                    int index = generalPropertyNode.InnerText.ToLower().LastIndexOf(targetStr.ToLower());
                     generalPropertyNode.InnerText = generalPropertyNode.InnerText.Substring(0, index).Trim();
                 }
             }
@@ -871,7 +871,7 @@ namespace Renvivan.BDD.TaskAction.forms
             // Server 2022, 2025:true;My Templates\a.xml:false".
             string itemValue = @"Renvivan Templates\Windows 11 and Server 2022, 2025:true";
 
-            IEnumerable<string> xmlFiles = Directory.GetFiles(CommonUtil.DeploymentPath + @"\Renvivan\OSOT\", "*.xml");
+            IEnumerable<string> xmlFiles = Directory.GetFiles(DeploymentShareFolder.OSOT, "*.xml");
             foreach (string file in xmlFiles)
             {
                 XmlDocument doc = new XmlDocument();
